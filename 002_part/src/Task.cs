@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Wrapper over a TaskManager coroutine. Finished reports whether the task ended by Stop (manual)
+/// or by completing.
+/// </summary>
+public class Task {
+	public TaskManager.TaskState task;
+	public delegate void FinishedHandler(bool manual);
+	
+	public event FinishedHandler Finished;
+	
+	public Task(IEnumerator c) : this(c, true) { }
+	
+	/// <summary>
+	/// Finished is hooked up before Start, so a task that ends right away still raises the event.
+	/// </summary>
+	public Task(IEnumerator c, bool autoStart) {
+		task = TaskManager.CreateTask(c);
+		task.Finished += TaskFinished;
+		if(autoStart)
+			Start();
+	}
+
+	public bool Running {
+		get{ return task.Running; }
+	}
+
+	public bool Paused {
+		get{ return task.Paused; }
+	}
+
+	public static YieldInstruction Wait(Task task) {
+		while(task.Running)
+			return new WaitForSeconds(1f);
+		return null;
+	}
+	
+	public void Start() {
+		task.Start();
+	}
+	
+	public void Stop() {
+		task.Stop();
+	}
+
+	public void Pause() {
+		task.Pause();
+	}
+	
+	public void Unpause() {
+		task.Unpause();
+	}
+
+	void TaskFinished(bool manual) {
+		if(Finished != null)
+			Finished(manual);
+	}
+}
