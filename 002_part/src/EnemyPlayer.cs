@@ -130,12 +130,12 @@ public class EnemyPlayer : MachadobolPlayer
 
 	void Update()
 	{
+	    this.MovementCallback();
+
 		if (Freezed)
 		{
 			return;
 		}
-
-	    this.MovementCallback();
 
         if (_doIf != null)
         {
@@ -318,7 +318,7 @@ public class EnemyPlayer : MachadobolPlayer
         {
             if (!this.IsPlayingIdleAnimation && !this.OtherPlayer.IsLoadingShot)
             {
-                if (IsCloseToOther(this.distanceToStartAttacking))
+                if (IsCloseToOther(this.distanceToStartAttacking, 0))
                 {
                     // Once in range, a 50% chance each tick to tackle; a successful hit takes the
                     // ball from the other player.

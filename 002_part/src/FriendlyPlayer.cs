@@ -26,6 +26,7 @@ public class FriendlyPlayer : MachadobolPlayer
 
 	void Update()
 	{
+		MovementCallback();
 		if(Freezed) return;
 
 		// A destroyed target reads as false here, so a new one is chosen.
@@ -33,8 +34,6 @@ public class FriendlyPlayer : MachadobolPlayer
 			RotateTowardsTarget(_target.transform.position);
 		else
 			_target = GetNewTarget();
-
-		MovementCallback();
 
 		if(IsCloseEnough(3))
 		{

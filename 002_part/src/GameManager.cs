@@ -99,6 +99,7 @@ public class GameManager : MonoBehaviour
 		AudioCenter.Play("loop_torcida_todo_jogo",true,false);
 		
 		timeCounter = new Task(TimeCounter());
+		OnGamePaused += OnGamePausedStatusChanged;
 
 		new Task(NarratorsLoop(()=>{return UnityEngine.Random.Range(10f, 15f);}));
 	}
@@ -108,6 +109,7 @@ public class GameManager : MonoBehaviour
 		Ball.OnBallCarrierChanged -= OnNewPlayerCarryingBall;
 		FightFocus.OnNewFighter -= OnNewFighter;
 		GoalTrigger.OnGoal -= OnGoal;
+		OnGamePaused -= OnGamePausedStatusChanged;
 	}
 
 	private void OnGamePausedStatusChanged(bool paused, PauseReason reason)
@@ -123,7 +125,7 @@ public class GameManager : MonoBehaviour
 		// Reads the stored reason, which InvokeOnGamePaused sets before raising the event.
 		if(PauseReason == PauseReason.EndGame)
 		{
-			IEnumerator<AudioInstance> enumerator = AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo").GetEnumerator();
+			IEnumerator<AudioInstance> enumerator = ((IEnumerable<AudioInstance>)AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo")).GetEnumerator();
 
 			while(enumerator.MoveNext())
 			{

@@ -11,6 +11,7 @@ public class LevelSettings
 	private int _curBallNumber;
 	
 	public int levelTimeInSeconds;
+	public float EnemySpeed;
 	private int _curLevelTime;
 	
 	private bool _countingDown;
