@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Runs the coroutine of every Task on one object that it makes when first needed and keeps across
-/// scenes.
+/// Runs the coroutine of every Task on one object that it makes when first needed; a scene load
+/// destroys it with the tasks of that scene, and the next Task makes a new one.
 /// </summary>
 public class TaskManager : MonoBehaviour
 {
@@ -99,7 +99,6 @@ public class TaskManager : MonoBehaviour
 		if(singleton == null)
 		{
 			GameObject go = new GameObject("TaskManager");
-			DontDestroyOnLoad(go);
 			singleton = go.AddComponent<TaskManager>();
 		}
 		return new TaskState(coroutine);
