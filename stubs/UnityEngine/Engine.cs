@@ -128,9 +128,11 @@ namespace UnityEngine
 			lastKeys.UnionWith(keys);
 		}
 
-		/// <summary>For tests: forgets every object, scene, prefab, key, preference and the clock.</summary>
+		/// <summary>For tests: destroys every object (OnDisable, OnDestroy), forgets scenes, prefabs, keys, preferences, the clock.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in GameObject.live.ToArray())
+				if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			foreach (GameObject go in GameObject.live.ToArray()) Forget(go);
 			foreach (GameObject go in GameObject.templates.ToArray()) Forget(go);
 			GameObject.live.Clear();
