@@ -176,7 +176,7 @@ namespace UnityEngine
 		{
 			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t)) return false;
 			if (IsStub(t)) return true;
-			return t.IsSerializable && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+			return t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
 
 		internal static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
@@ -199,7 +199,7 @@ namespace UnityEngine
 			for (Type t = type; !IsCore(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
 					if (IsStub(t) || ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializable(f.FieldType))) list.Add(f);
 				}
 			result = list.ToArray();
