@@ -39,7 +39,7 @@ public static class Scenes {
 	static void MainMenu() {
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
+		camera.transform.position = new Vector3(0, 10, 0);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<TouchMouseEmulation>().layers = -1;
 
@@ -57,7 +57,7 @@ public static class Scenes {
 		UIViewport viewport = logoCamera.AddComponent<UIViewport>();
 		viewport.sourceCamera = camera.GetComponent<Camera>();
 		viewport.topLeft = Child(logo.gameObject, "TopLeft").transform;
-		viewport.topLeft.position = new Vector3(-2, 2, 0);
+		viewport.topLeft.position = new Vector3(-2, 0, 2);
 		viewport.bottomRight = Child(logo.gameObject, "BottomRight").transform;
 		viewport.bottomRight.position = new Vector3(2, 0, 0);
 

@@ -113,8 +113,8 @@ public class ScreenRuleTests
 	public void ViewportCameraRectFollowsItsCorners()
 	{
 		Game g = new Game("MainMenu");
-		GameObject.Find("TopLeft").transform.position = new Vector3(-4, 0, -8);
-		GameObject.Find("BottomRight").transform.position = new Vector3(4, 0, -12);
+		GameObject.Find("TopLeft").transform.position = new Vector3(-4, 0, 2);
+		GameObject.Find("BottomRight").transform.position = new Vector3(4, 0, -2);
 		g.Wait(0.1f);
 		Camera camera = ScreenTests.Get<Camera>("LogoCamera");
 		Assert.Equal(0.26f, camera.rect.x, 4);
@@ -139,7 +139,7 @@ public class ScreenRuleTests
 	{
 		Game g = new Game("MainMenu");
 		GameObject box = new GameObject("Box");
-		box.transform.position = new Vector3(0, -1, -10);
+		box.transform.position = new Vector3(0, -1, 0);
 		box.AddComponent<BoxCollider>();
 		MouseProbe probe = box.AddComponent<MouseProbe>();
 		Touch(400, 240, TouchPhase.Began);
