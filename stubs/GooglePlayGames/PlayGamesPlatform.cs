@@ -14,15 +14,6 @@ namespace GooglePlayGames
 
 		public static bool DebugLogEnabled { get; set; }
 
-		public static PlayGamesPlatform Instance
-		{
-			get
-			{
-				if (sInstance == null) sInstance = new PlayGamesPlatform();
-				return sInstance;
-			}
-		}
-
 		/// <summary>Makes this platform Social.Active; after Engine.Reset put the default one back, a new platform starts signed out.</summary>
 		public static PlayGamesPlatform Activate()
 		{

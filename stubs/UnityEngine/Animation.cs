@@ -15,19 +15,15 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		readonly AnimationClip m_Clip;
-		readonly string m_Name;
 		float m_Time, m_Speed = 1f, m_StartedAt;
 		bool m_Playing;
 		public WrapMode wrapMode;
 
-		internal AnimationState(AnimationClip clip, string name)
+		internal AnimationState(AnimationClip clip)
 		{
 			m_Clip = clip;
-			m_Name = name;
 		}
 
-		public AnimationClip clip { get { return m_Clip; } }
-		public string name { get { return m_Name; } }
 		public float length { get { return m_Clip != null ? m_Clip.length : 0; } }
 
 		public float time
@@ -87,7 +83,6 @@ namespace UnityEngine
 		AnimationClip[] m_Clips = new AnimationClip[0];
 		string[] m_Names = new string[0];
 		AnimationClip m_Clip;
-		public WrapMode wrapMode;
 
 		[NonSerialized] Dictionary<string, AnimationState> m_States;
 
@@ -99,7 +94,7 @@ namespace UnityEngine
 				{
 					m_States = new Dictionary<string, AnimationState>();
 					for (int i = 0; i < m_Clips.Length; i++)
-						m_States[m_Names[i]] = new AnimationState(m_Clips[i], m_Names[i]);
+						m_States[m_Names[i]] = new AnimationState(m_Clips[i]);
 				}
 				return m_States;
 			}
@@ -132,7 +127,7 @@ namespace UnityEngine
 			names[i] = newName;
 			m_Clips = clips;
 			m_Names = names;
-			States[newName] = new AnimationState(clip, newName);
+			States[newName] = new AnimationState(clip);
 		}
 
 		public AnimationState this[string name]
@@ -171,13 +166,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState s in States.Values)
-				s.Stop();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
 				s.Stop();
 		}
 

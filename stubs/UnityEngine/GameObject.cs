@@ -42,8 +42,6 @@ namespace UnityEngine
 			if (value != activeFlag) Engine.ChangeTree(this, delegate { activeFlag = value; });
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		/// <summary>Adds the [RequireComponent] types first when missing; the new component wakes at once on a live active object.</summary>
@@ -99,7 +97,6 @@ namespace UnityEngine
 				if (includeInactive || child.gameObject.activeFlag) child.gameObject.Collect(list, true, includeInactive);
 		}
 
-		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options); }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1f;
 		public RigidbodyConstraints constraints;
 	}
 
@@ -30,8 +29,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		/// <summary>World box from the collider's centre and size, the transform's position and lossyScale; rotation is ignored.</summary>
 		public Bounds bounds
@@ -74,13 +71,9 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		internal Vector3 m_Point, m_Normal;
-		internal Collider m_This, m_Other;
+		internal Vector3 m_Normal;
 
-		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
-		public Collider thisCollider { get { return m_This; } }
-		public Collider otherCollider { get { return m_Other; } }
 	}
 
 	/// <summary>A contact as seen by one side: the members describe the other side.</summary>
@@ -89,32 +82,24 @@ namespace UnityEngine
 		internal Collider m_Collider;
 		internal ContactPoint[] m_Contacts;
 
-		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider.transform; } }
 		public GameObject gameObject { get { return m_Collider.gameObject; } }
-		public Rigidbody rigidbody { get { return m_Collider.GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return m_Collider; } }
 		public ContactPoint[] contacts { get { return m_Contacts; } }
 	}
 
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
-		internal Vector3 m_Point, m_Normal;
 		internal float m_Distance;
 
-		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.GetComponent<Rigidbody>() : null; } }
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		const float ContactEpsilon = 1e-3f;
 
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -274,9 +259,6 @@ namespace UnityEngine
 			Vector3 normal = Vector3.zero;
 			normal[axis] = sign;
 			cp.m_Normal = normal;
-			cp.m_Point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f;
-			cp.m_This = self;
-			cp.m_Other = other;
 			Collision c = new Collision();
 			c.m_Collider = other;
 			c.m_Contacts = new ContactPoint[] { cp };
@@ -310,23 +292,6 @@ namespace UnityEngine
 				v[axis] = 0;
 				body.velocity = v;
 			}
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, distance, layerMask);
 		}
 
 		/// <summary>Nearest enabled collider box (triggers too) on a layer in layerMask; boxes holding the origin are skipped.</summary>
@@ -370,12 +335,8 @@ namespace UnityEngine
 				}
 				if (miss || hitAxis < 0 || tmin < 0 || tmin > distance || (found && tmin >= hitInfo.m_Distance))
 					continue;
-				Vector3 n = Vector3.zero;
-				n[hitAxis] = d[hitAxis] > 0 ? -1f : 1f;
 				hitInfo.m_Collider = c;
 				hitInfo.m_Distance = tmin;
-				hitInfo.m_Point = ray.GetPoint(tmin);
-				hitInfo.m_Normal = n;
 				found = true;
 			}
 			return found;

@@ -70,13 +70,6 @@ namespace UnityEngine
 	{
 		protected Texture() { }
 
-		internal Texture(string name, int width, int height)
-		{
-			this.name = name;
-			this.width = width;
-			this.height = height;
-		}
-
 		public int width { get; private set; }
 		public int height { get; private set; }
 	}
@@ -112,14 +105,12 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 	}
 
 	public class MeshRenderer : Renderer
@@ -130,25 +121,13 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float duration = 1f;
-		public bool loop;
-		[NonSerialized] bool m_Started;
-		[NonSerialized] float m_StartTime;
-
-		public void Play() { m_Started = true; m_StartTime = Time.time; }
-		public void Stop() { m_Started = false; }
-		public bool isPlaying { get { return m_Started && (loop || Time.time - m_StartTime < duration); } }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
 
 	/// <summary>Movies are not shown: playing one prints "movie PATH" and returns at once.</summary>
 	public static class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path)
-		{
-			return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full);
-		}
-
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
 		{
 			Engine.Print("movie " + path);

@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		/// <summary>The scene (name matched without regard to case) loads at the start of the next frame.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, -1); }
-		public static void LoadLevel(int index) { Engine.RequestLoad(null, index); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestLoad(levelName, -1); }
 
 		public static void Quit()
@@ -68,16 +67,13 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return data.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static void SetInt(string key, int value) { data[key] = value; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return data.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { data[key] = value; }
 		public static bool HasKey(string key) { return data.ContainsKey(key); }
 		public static void DeleteKey(string key) { data.Remove(key); }
 		public static void DeleteAll() { data.Clear(); }
-		public static void Save() { }
 	}
 
 	/// <summary>Prefabs registered by the host, data assets (`path.json`) and sound files under Engine.ResourcesFolder.</summary>
