@@ -156,6 +156,9 @@ public class MatchRuleTests
 		Assert.True(ScoreBoard.red == 0 && ScoreBoard.blue == 0 && g.Printed("label BlueScore: 0"));
 		Assert.Equal(Team.None, GameManager.WinnerTeam);
 		GameObject goal = GameObject.Find("NorthGoal");
+		// A shot's ray finds the goal in front of it; force 25 reaches it from under 10 away.
+		Assert.True(Ball.CurrentInstance.DetectGoal(new Vector3(0, 1, 15), Vector3.forward, 25, 5));
+		Assert.False(Ball.CurrentInstance.DetectGoal(new Vector3(0, 1, 15), Vector3.forward, 25, 12));
 
 		GiveBall(human);
 		Ball ball = Ball.CurrentInstance;

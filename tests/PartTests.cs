@@ -118,6 +118,16 @@ public class PathfindingPartTests
 
 		to = new Vector3(10.5f, 0, 0);
 		Assert.Equal(new Vector3[] { from, c.position, b.position, to }, nav.AStar(from, to));
+
+		// Over e and d, d turns out cheaper after it was opened over m: it must move up the open
+		// heap before k is taken, or the search closes k and ends on the way over m.
+		nav.NodeList.Clear();
+		s = Node(nav, 0, 12);
+		t = Node(nav, 12, 0);
+		NodeTransform k = Node(nav, 9, 12), d = Node(nav, 15, 12), e = Node(nav, 12, 8), m = Node(nav, 3, 12), dead = Node(nav, 12, 4);
+		Link(s, k); Link(t, dead); Link(t, e); Link(t, m);
+		Link(k, d); Link(k, m); Link(d, e); Link(d, m);
+		Assert.Equal(new Vector3[] { s.position, k.position, d.position, e.position, t.position }, nav.AStar(s.position, t.position));
 	}
 }
 
@@ -268,6 +278,8 @@ public class FieldAreaPartTests
 			Vector3 p = FieldAreas.GetRandomPositionOverField("RedRight");
 			Assert.True(p.x >= 8 && p.x <= 10 && p.z >= -5 && p.z <= 5 && p.y == 0, p.ToString());
 		}
+		// From the right, the farther field is the left one.
+		Assert.True(FieldAreas.GetRandomPositionOverFartherField(new Vector3(9, 0, 0)).x <= -8);
 		FieldArea[] red = FieldAreas.GetAreasWhichContains("Red");
 		Assert.Equal(new string[] { "RedLeft", "RedRight" }, new string[] { red[0].Name, red[1].Name });
 

@@ -247,8 +247,11 @@ public class ScreenTests
 		g.Wait(1);
 		Assert.True(Time.timeScale == 0 && Time.time == time && GameManager.GamePaused && !crowd.isPlaying);
 		Assert.True(g.Active("PauseScreen") && !g.Active("PauseButton"));
+		int from = g.Lines.Count;
 		g.Press(KeyCode.Escape);
 		Assert.True(Time.timeScale == 1 && !GameManager.GamePaused && crowd.isPlaying && !g.Active("PauseScreen"));
+		// Only what the pause stopped goes on: the pause music, which played on, doesn't start again.
+		Assert.False(SoundSince(g, from, "musica_tutorial"));
 		g.Click("PauseButton");
 		g.Click("Continue");
 		Assert.True(Time.timeScale == 1 && g.Active("PauseButton"));

@@ -73,6 +73,11 @@ public class NavigationPath : MonoBehaviour {
 				}else{
 					if(adjacentNodeNewG < adjacentNode.G){
 						adjacentNode.defineParentNode(currentNode);
+						// Its F is lower now, so it moves up the heap as far as that takes it.
+						int index = openList.IndexOf(adjacentNode);
+						while(index > 0 && openList[index].F < openList[parentOf(index)].F){
+							index = binaryHeapSwap(index, parentOf(index), true);
+						}
 					}
 				}
 			}

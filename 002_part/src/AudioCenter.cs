@@ -9,6 +9,7 @@ public class AudioCenter : MonoBehaviour
     List<AudioInstance> sources;
     Dictionary<string, AudioClip> clips;
     int maxNumberOfSources;
+    static List<AudioSource> pausedSources = new List<AudioSource>();
     public static bool IsInitialized { get { return instance != null; } }
     public GameObject audioInstancePrefab;
 
@@ -146,25 +147,30 @@ public class AudioCenter : MonoBehaviour
     public static void PauseAllSounds()
     {
         AudioSource[] audios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+        pausedSources.Clear();
 
         foreach (AudioSource audio in audios)
         {
             // Background music keeps playing while the game is paused.
-            if (!audio.GetComponent<BackgroundMusicPlayer>())
+            if (!audio.GetComponent<BackgroundMusicPlayer>() && audio.isPlaying)
             {
                 audio.Pause();
+                pausedSources.Add(audio);
             }
         }
     }
 
+    /// <summary>
+    /// Resumes only the sources that PauseAllSounds paused.
+    /// </summary>
     public static void ResumeAllSounds()
     {
-        AudioSource[] audios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
-
-        foreach (AudioSource audio in audios)
+        foreach (AudioSource audio in pausedSources)
         {
-            audio.Play();
+            if (audio != null)
+                audio.Play();
         }
+        pausedSources.Clear();
     }
 
 }

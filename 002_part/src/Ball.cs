@@ -133,7 +133,7 @@ public class Ball : MonoBehaviour
         // The ray starts one unit along the direction to skip the shooter's own collider.
         Ray r = new Ray(from + direction.normalized, direction);
 
-        if (Physics.Raycast(r, out h, Mathf.Infinity, LayerMask.NameToLayer("GoalTrigger")))
+        if (Physics.Raycast(r, out h, Mathf.Infinity, 1 << LayerMask.NameToLayer("GoalTrigger")))
         {
             print(h.transform.GetComponent<GoalTrigger>());
             print(distance < 2 * Mathf.Sqrt(shootForce));

@@ -32,14 +32,14 @@ public class FieldAreas : MonoBehaviour
 
 	public static Vector3 GetRandomPositionOverFartherField(Vector3 relativeTo)
 	{
-		// Picks the area whose center is nearest to relativeTo.
-		float distance = Mathf.Infinity;
+		// Picks the area whose center is farthest from relativeTo.
+		float distance = Mathf.NegativeInfinity;
 		string idName = string.Empty;
 
 		foreach(FieldArea f in instance.fieldAreas)
 		{
 			float d = Vector3.Distance(f.Center, relativeTo);
-			if(d < distance)
+			if(d > distance)
 			{
 				distance = d;
 				idName = f.Name;
