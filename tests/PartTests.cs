@@ -58,6 +58,20 @@ public class SpritePartTests
 	}
 
 	[Fact]
+	public void PingPongStaysOnASingleFrame()
+	{
+		Game g = new Game(null);
+		ASpriteAnimator anim = new GameObject("A").AddComponent<ASpriteAnimator>();
+		anim.SetAnimation("Marker", 0.033f, SpriteLoopMode.PingPong);
+		g.Wait(0.1f);
+		Assert.True(anim.Playing && anim.CurrentFrame == 0);
+		anim.SetAnimation("Marker", 0.033f, SpriteLoopMode.PingPongOnce);
+		g.Wait(0.1f);
+		Assert.True(!anim.Playing && anim.CurrentFrame == 0);
+		g.NoExceptions();
+	}
+
+	[Fact]
 	public void EverySpriteNameThePlayersBuildIsInTheDatabase()
 	{
 		new Game(null);
@@ -214,6 +228,11 @@ public class AudioPartTests
 		Assert.Single(Object.FindObjectsOfType(typeof(AudioInstance)));
 		Assert.Empty(AudioCenter.GetInstancesByClipName("narracao_3"));
 		Assert.Single(AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo"));
+
+		// A stopped source has no clip and matches no name.
+		AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo")[0].Stop(0.1f);
+		g.Wait(0.2f);
+		Assert.Empty(AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo"));
 	}
 
 	[Fact]
@@ -364,6 +383,12 @@ public class HelperPartTests
 		public float Weight { get { return weight; } set { weight = value; } }
 	}
 
+	public class TextSettings : ScriptableObject
+	{
+		public string speed;
+		public float weight;
+	}
+
 	[Fact]
 	public void DoIfConditionRunsOnlyWhenTheConditionHasTheValue()
 	{
@@ -410,6 +435,12 @@ public class HelperPartTests
 		Assert.Equal(5, to.speed);
 		Assert.Equal(2.5f, to.Weight);
 		Assert.Equal("to", to.id);
+
+		// A field that can't take the value, here still null, is passed over; the rest is copied.
+		TextSettings text = ScriptableObject.CreateInstance<TextSettings>();
+		text.CopyFromTemp();
+		Assert.Null(text.speed);
+		Assert.Equal(2.5f, text.weight);
 	}
 
 	[Fact]

@@ -85,8 +85,9 @@ public class ASpriteAnimator : MonoBehaviour
 					if (CurrentFrame == 0)
 					{
 						reversed = false;
-						// Turning at an end skips repeating it, e.g. 0,1,2,1,0,1 for three frames.
-						CurrentFrame++;
+						// Turning at an end skips repeating it, e.g. 0,1,2,1,0,1 for three frames; a
+						// single frame stays on 0.
+						CurrentFrame = Mathf.Min(CurrentFrame + 1, sprite_info.Frames.Length - 1);
 					}
 					else
 						CurrentFrame--;
@@ -96,7 +97,7 @@ public class ASpriteAnimator : MonoBehaviour
 					if (CurrentFrame == sprite_info.Frames.Length - 1)
 					{
 						reversed = true;
-						CurrentFrame--;
+						CurrentFrame = Mathf.Max(CurrentFrame - 1, 0);
 					}
 					else
 						CurrentFrame++;
@@ -120,7 +121,7 @@ public class ASpriteAnimator : MonoBehaviour
 					if (CurrentFrame == sprite_info.Frames.Length - 1)
 					{
 						reversed = true;
-						CurrentFrame--;
+						CurrentFrame = Mathf.Max(CurrentFrame - 1, 0);
 					}
 					else
 						CurrentFrame++;

@@ -48,7 +48,7 @@ public class AudioCenter : MonoBehaviour
         List<AudioInstance> ret = new List<AudioInstance>();
         foreach (AudioInstance ai in instance.sources)
         {
-            if (ai.audio.clip.name == name)
+            if (ai.audio.clip != null && ai.audio.clip.name == name)
                 ret.Add(ai);
         }
         return ret.ToArray();

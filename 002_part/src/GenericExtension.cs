@@ -41,7 +41,7 @@ public static class GenericExtension {
 				catch {
 					// A failed field copy is logged and the loop continues with the remaining
 					// fields.
-					Debug.LogError("Property copy failed. Couln't manage conversion from " + currentField.GetValue(origin).GetType() + " to " + inspectorField.GetValue(_t).GetType() + ".");
+					Debug.LogError("Property copy failed. Couln't manage conversion from " + currentField.FieldType + " to " + inspectorField.FieldType + ".");
 				}
 			}
 		}
