@@ -178,6 +178,29 @@ public class MatchRuleTests
 	}
 
 	[Fact]
+	public void ACpuTeammateWithTheBallIsTheCpuAndTheOthersRoamUntilItIsLost()
+	{
+		Game g = Match(10.5f);
+		EnemyPlayerInstantiator.instance.Instantiate();
+		g.Wait(1);
+		EnemyPlayer mate = System.Array.Find((EnemyPlayer[])Object.FindObjectsOfType(typeof(EnemyPlayer)), delegate(EnemyPlayer e) { return e != cpu; });
+		GiveBall(mate);
+		Assert.Same(mate, GameManager.CPU);
+		g.Wait(1);
+
+		// The ball comes loose: the roaming ends with it, and nothing turns the CPU back before its next look.
+		mate.LeftBall();
+		for(int i = 0; i < 4; i++)
+			Call(cpu, "IncreaseDirection");
+		Directions turned = cpu.CurrentDirection;
+		for(int i = 0; i < 9; i++)
+		{
+			Engine.Step();
+			Assert.Equal(turned, cpu.CurrentDirection);
+		}
+	}
+
+	[Fact]
 	public void CpuChasesTheBallOrItsCarrier()
 	{
 		Match(0);

@@ -158,6 +158,14 @@ public class TaskPartTests
 		}
 	}
 
+	int ticksWhenWaited = -1;
+
+	IEnumerator AfterWaiting(Task task)
+	{
+		yield return Task.Wait(task);
+		ticksWhenWaited = ticks;
+	}
+
 	[Fact]
 	public void TaskRunsPausesStopsAndReportsHowItFinished()
 	{
@@ -196,6 +204,13 @@ public class TaskPartTests
 		Assert.Equal(atStop, ticks);
 		Assert.False(stopped.Running);
 		Assert.Equal(new bool[] { false, true }, finished);
+
+		// A coroutine waiting on a task goes on once the task has finished.
+		ticks = 0;
+		new Task(AfterWaiting(new Task(Tick(45))));
+		for(int i = 0; i < 120; i++)
+			Engine.Step();
+		Assert.Equal(45, ticksWhenWaited);
 	}
 }
 
@@ -539,6 +554,8 @@ public class HelperPartTests
 	public void GameOptionsKeepsTheFirstAndGivesEachTeamItsControls()
 	{
 		new Game(null);
+		// Made before the kept one, so the search may find the duplicate first.
+		GameObject second = new GameObject("GameOptions");
 		GameObject first = new GameObject("GameOptions");
 		first.tag = "GameOptions";
 		first.AddComponent<GameOptions>();
@@ -547,7 +564,6 @@ public class HelperPartTests
 		Assert.Same(GameOptions.P2Controls, GameOptions.GetControls(Team.Red));
 		Assert.Equal(KeyCode.A, GameOptions.GetControls(Team.Red).Left);
 
-		GameObject second = new GameObject("GameOptions");
 		second.tag = "GameOptions";
 		second.AddComponent<GameOptions>();
 		Engine.Step();

@@ -552,11 +552,12 @@ public class EnemyPlayer : MachadobolPlayer
 		    }
 
 			Vector3 target = FieldAreas.GetRandomPositionOverField("Field");
-			Task move = new Task(this.MoveTo(target));
+			// The move runs inside this task, so it stops and pauses with it.
+			IEnumerator move = this.MoveTo(target);
 
-			while (move.Running)
+			while (move.MoveNext())
 			{
-				yield return null;
+				yield return move.Current;
 			}
 		}
 	}

@@ -248,9 +248,9 @@ public class GameManager : MonoBehaviour
 		//If there is no one carrying the ball or there is no one with the ball
 		if(CPU == null || newPlayer == null)
 			return;
-		//If the player who is carrying the ball is the same CPU player, swap instances
+		//If the player who is carrying the ball is of the CPU team, it becomes the CPU instance
 		if(newPlayer.MyTeam == CPU.MyTeam)
-			CPU = player;
+			CPU = newPlayer;
 	}
 
 	private void OnNewFighter(MachadobolPlayer fighter)

@@ -35,10 +35,10 @@ public class GameOptions : MonoBehaviour
 	void Awake()
 	{
 		GameObject[] go = GameObject.FindGameObjectsWithTag("GameOptions");
-		// Keeps the first GameOptions across scene loads and destroys the duplicate.
+		// Keeps the first GameOptions across scene loads and destroys the duplicate, this one.
 		if(go.Length > 1)
 		{
-			Destroy(go[1]);
+			Destroy(gameObject);
 			return;
 		}
 

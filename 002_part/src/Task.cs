@@ -31,10 +31,17 @@ public class Task {
 		get{ return task.Paused; }
 	}
 
+	/// <summary>
+	/// A coroutine that yields on this goes on once the task is no longer running, checked every
+	/// second.
+	/// </summary>
 	public static YieldInstruction Wait(Task task) {
+		return TaskManager.Run(WaitWhileRunning(task));
+	}
+
+	static IEnumerator WaitWhileRunning(Task task) {
 		while(task.Running)
-			return new WaitForSeconds(1f);
-		return null;
+			yield return new WaitForSeconds(1f);
 	}
 	
 	public void Start() {

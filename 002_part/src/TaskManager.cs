@@ -96,11 +96,25 @@ public class TaskManager : MonoBehaviour
 	/// </summary>
 	public static TaskState CreateTask(IEnumerator coroutine)
 	{
+		MakeSingleton();
+		return new TaskState(coroutine);
+	}
+
+	/// <summary>
+	/// Runs routine on the TaskManager object, so that a coroutine can yield until it ends.
+	/// </summary>
+	public static Coroutine Run(IEnumerator routine)
+	{
+		MakeSingleton();
+		return singleton.StartCoroutine(routine);
+	}
+
+	private static void MakeSingleton()
+	{
 		if(singleton == null)
 		{
 			GameObject go = new GameObject("TaskManager");
 			singleton = go.AddComponent<TaskManager>();
 		}
-		return new TaskState(coroutine);
 	}
 }
