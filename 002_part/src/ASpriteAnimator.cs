@@ -140,7 +140,7 @@ public class ASpriteAnimator : MonoBehaviour
 	public void SetAnimation(string sprite_name, float frame_delay, SpriteLoopMode loop_mode, bool set_scale = true)
 	{
 		// Unity reports a destroyed object as null, so calls after destruction do nothing.
-		if (gameObject == null)
+		if (this == null)
 			return;
 		
 		SetSprite(sprite_name);

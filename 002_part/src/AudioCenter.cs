@@ -104,7 +104,8 @@ public class AudioCenter : MonoBehaviour
     }
     static IEnumerator SetClipToNull(float clipLength, GameObject target){
         yield return new WaitForSeconds(clipLength);
-        if(target != null){
+        // A clip played on the target since then is left alone.
+        if(target != null && !target.audio.isPlaying){
             target.audio.clip = null;
         }
     }

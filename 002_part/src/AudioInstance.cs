@@ -32,8 +32,8 @@ public class AudioInstance : MonoBehaviour
             }
             else
             {
-                // Destroy is delayed by clip length times pitch.
-                Destroy(gameObject, clip.length * audio.pitch);
+                // Destroy is delayed by the playing time, clip length divided by pitch.
+                Destroy(gameObject, clip.length / audio.pitch);
             }
         }
     }

@@ -299,6 +299,7 @@ public class EnemyPlayer : MachadobolPlayer
         if (!this.IsCarryingBall)
         {
             this.status = PursuerStatus.None;
+            return;
         }
 
         // Compares squared distance to minDistanceToShoot, so that field is in squared units.
@@ -362,6 +363,8 @@ public class EnemyPlayer : MachadobolPlayer
     public override Ball LeftBall()
     {
         this.status = PursuerStatus.None;
+        // The wait to head for the goal ends with the ball.
+        this._doIf = null;
         return base.LeftBall();
     }
 

@@ -34,13 +34,11 @@ public class EnemyPlayerInstantiator : MonoBehaviour
 	
 	public void Instantiate()
 	{
-        // Instances are created even without a player, but are only placed and tracked when one
-        // exists.
-        EnemyPlayer p = ((GameObject)Instantiate(prefab)).GetComponent<EnemyPlayer>();
-		p.posInstantiated = true;
-	    
+        // Instances are created, placed and tracked only while a player exists.
 	    if (GameManager.player != null)
         {
+	        EnemyPlayer p = ((GameObject)Instantiate(prefab)).GetComponent<EnemyPlayer>();
+	        p.posInstantiated = true;
 	        // 0.4 units above a random field point.
 	        p.transform.position = FieldAreas.GetRandomPositionOverField("Field") + Vector3.up * 0.4f;
 	        currentlyInScene.Add(p);

@@ -212,15 +212,14 @@ public abstract class MachadobolPlayer : MonoBehaviour
             throw new System.Exception("A ball instance wasn't found in this player!");
         }
 
-        // Run sprite is set before _ball is cleared, so the name still carries the WithBall
-        // suffix.
-        characterSprite.SetAnimation(getSpriteName(SpriteName.Run), movSpritePlaybackSpeed, SpriteLoopMode.Loop, true);
-
         _ball.transform.position = transform.position + SpriteDirection * 1.6f;
         _ball.collider.enabled = _ball.renderer.enabled = true;
         _ball.AttachedTo = null;
         Ball ret = _ball;
         _ball = null;
+        // Run sprite is set after _ball is cleared, so the name no longer carries the WithBall
+        // suffix.
+        characterSprite.SetAnimation(getSpriteName(SpriteName.Run), movSpritePlaybackSpeed, SpriteLoopMode.Loop, true);
         IsLoadingShot = false;
         shotStrengthMarker.Visible = false;
         return ret;

@@ -18,13 +18,14 @@ public class TutorialController : MonoBehaviour {
 	bool gamePaused;
 
 	/// <summary>
-	/// Coroutines are stopped while suspended. The activatingGlow and changingSprite flags are not
-	/// reset here.
+	/// Coroutines are stopped while suspended and their flags cleared, so the page's animations
+	/// start again on resume.
 	/// </summary>
 	void OnApplicationPause(bool pause) {
 		gamePaused = pause;
 		if(gamePaused) {
 			StopAllCoroutines();
+			activatingGlow = changingSprite = false;
 		}
 	}
 
@@ -144,9 +145,11 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clearing both flags lets the new page start its own animations on the next Update.
+	/// Stopping the old page's animations and clearing both flags lets the new page start its own
+	/// on the next Update.
 	/// </summary>
 	public void MoveNextPage() {
+		StopAllCoroutines();
 		activatingGlow = false;
 		changingSprite = false;
 		vectorPosition++;
@@ -156,6 +159,7 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	public void MovePrevPage() {
+		StopAllCoroutines();
 		activatingGlow = false;
 		changingSprite = false;
 		vectorPosition--;

@@ -14,6 +14,7 @@ public class TutorialHandler : MonoBehaviour {
 	float anchorPosition;
 	
 	Task currentPage;
+	Task keyGlow;
 
 	void Start() {
 		// Entering the tutorial counts as having seen it, so the team screen stops offering it.
@@ -26,9 +27,9 @@ public class TutorialHandler : MonoBehaviour {
             pageOneElements.sprite.gameObject.transform.localScale = new Vector3(1,1,1);
             pageOneElements.aGlow.enabled = false;
             pageOneElements.dGlow.enabled = true;
-            // The glow task is stopped before a new one is made; otherwise the blink loops would
-            // pile up.
-            Task keyGlow = new Task(LoopAlpha(pageOneElements.dGlow, 0, 1, 1.5f));
+            // The glow task is stopped before a new one is made, and when the page changes; otherwise
+            // the blink loops would pile up.
+            keyGlow = new Task(LoopAlpha(pageOneElements.dGlow, 0, 1, 1.5f));
             yield return new WaitForSeconds(4);
             
             pageOneElements.sprite.gameObject.transform.localScale = new Vector3(-1,1,1);
@@ -46,7 +47,7 @@ public class TutorialHandler : MonoBehaviour {
         while(true) {
             // Waits for the one-shot throw to finish, then idles for 2 seconds before repeating.
             pageTwoElements.sprite.SetAnimation("BlueShotBackward", 0.1f, SpriteLoopMode.Once, true);
-            Task keyGlow = new Task(LoopAlpha(pageTwoElements.spacebarGlow, 0, 1, 1.5f));
+            keyGlow = new Task(LoopAlpha(pageTwoElements.spacebarGlow, 0, 1, 1.5f));
             while(pageTwoElements.sprite.Playing) {
                 yield return null;
             }
@@ -105,6 +106,8 @@ public class TutorialHandler : MonoBehaviour {
         // -2.
         new Task(ChangeAnchorOffset(-((int)next_-1), .4f));
         currentPage.Stop();
+        if(keyGlow != null)
+            keyGlow.Stop();
         // Fourth and Fifth have no animation, so the stopped task stays in currentPage.
         switch(next_) {
             case TutorialPage.First:
