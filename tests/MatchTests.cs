@@ -64,6 +64,10 @@ public class MatchTests
 
 		// The clock runs out: EndGame, then the results screen.
 		Assert.True(Until(delegate { return GameManager.GamePaused && GameManager.PauseReason == PauseReason.EndGame; }, 60));
+		// The crowd loop stops with it.
+		g.Wait(0.5f);
+		Assert.True(g.Printed("log Parando o som de loop da torcida"));
+		Assert.Empty(AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo"));
 		g.Wait(2.5f);
 		Assert.Equal("GameOver", g.Scene);
 		g.NoExceptions();
