@@ -329,10 +329,10 @@ public class EnemyPlayer : MachadobolPlayer
                                                    {
                                                        this.RestartCurrentMovementSprite();
 
-                                                       bool __;
-                                                       this.AttackOther(this.properties.attackForce, out __, OtherPlayer);
+                                                       bool canPickBall;
+                                                       this.AttackOther(this.properties.attackForce, out canPickBall, OtherPlayer);
                                                        
-                                                       if (__)
+                                                       if (canPickBall)
                                                        {
                                                            this.GetBall(this.OtherPlayer.LeftBall());
                                                        }

@@ -99,16 +99,16 @@ public class FriendlyPlayer : MachadobolPlayer
 		System.Func<float> angleBetween = ()=> {
 			return Vector3.Angle(dir, SpriteDirection);};
 
-		float z = angleBetween();
+		float angle = angleBetween();
 		int times = 0;
 		int timeLimit = 8;
 		// Steps the facing direction at most 9 times until within 45 degrees of the target, so it
 		// cannot loop forever.
-		while(z > minAngleToRotateTowardsTarget && times <= timeLimit)
+		while(angle > minAngleToRotateTowardsTarget && times <= timeLimit)
 		{
 			IncreaseDirection();
 			times++;
-			z = angleBetween();
+			angle = angleBetween();
 		}
 	}
 
