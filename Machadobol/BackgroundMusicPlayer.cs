@@ -22,7 +22,7 @@ public class BackgroundMusicPlayer : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		AudioCenter.PlayAttached("musica_menus", true, gameObject);
 		
-		Task fadeInTask = new Task(audio.ChangeVolumeOverTime(1f, 0f, 0.7f, 2f));
+		new Task(audio.ChangeVolumeOverTime(1f, 0f, 0.7f, 2f));
 	}
 	
 	void OnDestroy()
@@ -32,9 +32,7 @@ public class BackgroundMusicPlayer : MonoBehaviour
 	
 	void OnLevelWasLoaded(int level)
 	{
-		Utility.Level l = (Utility.Level)level;
-		
-		switch(l)
+		switch((Utility.Level)level)
 		{
 			case Utility.Level.Tutorial:
 				new Task(this.audio.ChangeBetweenClips("musica_tutorial", 1f, 0.7f));

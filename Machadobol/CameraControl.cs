@@ -73,8 +73,7 @@ public class CameraControl : MonoBehaviour
 		}
 		
 		
-		Vector3 wantedPos = Vector3.zero;
-		wantedPos = this.target.transform.position;
+		Vector3 wantedPos = this.target.position;
 
 		// Eases toward a point zoom units above the target, closing about 5*deltaTime of the gap
 		// per frame.

@@ -84,11 +84,10 @@ public class FriendlyPlayer : MachadobolPlayer
 		if(b != null)
 		{
 			//Swap the positions of the player and this helper
-			Vector3 a = GameManager.player.transform.position;
-			Vector3 c1 = this.transform.position;
+			Vector3 playerPosition = GameManager.player.transform.position;
 
-			GameManager.player.transform.position = c1;
-			this.transform.position = a;
+			GameManager.player.transform.position = this.transform.position;
+			this.transform.position = playerPosition;
 		}
 	}
 	

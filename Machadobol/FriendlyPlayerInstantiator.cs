@@ -39,10 +39,8 @@ public class FriendlyPlayerInstantiator : MonoBehaviour
 		// Only one helper exists at a time, and only when there is an enemy to chase.
 		if(!current && EnemyPlayerInstantiator.instance.currentlyInScene.Count > 0)
 		{
-			GameObject temp = (GameObject)Instantiate(prefab,FieldAreas.GetRandomPositionOverField("Field")
-			                                          + Vector3.up,prefab.transform.rotation);
-				                                    
-			current  = temp.GetComponent<FriendlyPlayer>();
+			current = ((GameObject)Instantiate(prefab,FieldAreas.GetRandomPositionOverField("Field")
+			                                   + Vector3.up,prefab.transform.rotation)).GetComponent<FriendlyPlayer>();
 		}
 	}
 

@@ -125,12 +125,10 @@ public class GameManager : MonoBehaviour
 		// Reads the stored reason, which InvokeOnGamePaused sets before raising the event.
 		if(PauseReason == PauseReason.EndGame)
 		{
-			IEnumerator<AudioInstance> enumerator = ((IEnumerable<AudioInstance>)AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo")).GetEnumerator();
-
-			while(enumerator.MoveNext())
+			foreach(AudioInstance crowdLoop in AudioCenter.GetInstancesByClipName("loop_torcida_todo_jogo"))
 			{
 				print("Parando o som de loop da torcida");
-				enumerator.Current.Stop(0.1f);
+				crowdLoop.Stop(0.1f);
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class GooglePlayServices : MonoBehaviour {
 			Login();
 		}
 		else{
-			((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+			((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
 		}
 	}
 

@@ -180,13 +180,11 @@ public class NavigationPath : MonoBehaviour {
 	}
 	
 	private int binaryHeapSwap(int indexOne, int indexTwo, bool returnMinimumIndex){
-		int tmp = indexOne;
-		int tmp2 = indexTwo;
 		int minimumIndex = Mathf.Min(indexOne, indexTwo);
 		int maxIndex = Mathf.Max(indexOne, indexTwo);
-		NodeTransform tmpNode = openList[tmp];
-		openList[tmp] = openList[tmp2];
-		openList[tmp2] = tmpNode;
+		NodeTransform tmpNode = openList[indexOne];
+		openList[indexOne] = openList[indexTwo];
+		openList[indexTwo] = tmpNode;
 		if(returnMinimumIndex == true){
 			return minimumIndex;
 		}else{
@@ -203,8 +201,7 @@ public class NavigationPath : MonoBehaviour {
 	}
 	
 	private int parentOf(int index){
-		int parent = (index-1)>>1;
-		return parent;
+		return (index-1)>>1;
 	}
 	
 	private int smallestFIndex(int indexOne, int indexTwo){

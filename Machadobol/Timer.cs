@@ -106,7 +106,7 @@ public class Timer
 	public override string ToString()
 	{
 		// Numbers under 10 get a leading zero, so 5 minutes 7 seconds reads "05:07".
-		string minutesString, secondsString = string.Empty;
+		string minutesString, secondsString;
 		
 		if (_minutes < 10)
 			minutesString = 0 + _minutes.ToString ();

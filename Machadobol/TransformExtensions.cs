@@ -9,7 +9,7 @@ public static class TransformExtensions
     /// </summary>
     public static IEnumerator Scale(this Transform t, Vector3 target, float speed)
     {
-        Vector3 dir = new Vector3();
+        Vector3 dir;
         do
         {
             dir = target - t.localScale;

@@ -97,19 +97,18 @@ public class TutorialHandler : MonoBehaviour {
     }
 
     public void ChangePage(string next) {
-        TutorialPage next_ = TutorialPage.First;
         // The page name must match an enum member exactly, such as "Second"; Enum.Parse throws on
         // anything else.
-        next_ = (TutorialPage)System.Enum.Parse(typeof(TutorialPage), next);
+        TutorialPage page = (TutorialPage)System.Enum.Parse(typeof(TutorialPage), next);
 
         // The anchor target is minus the zero-based page index: page Third slides the anchors to
         // -2.
-        new Task(ChangeAnchorOffset(-((int)next_-1), .4f));
+        new Task(ChangeAnchorOffset(-((int)page-1), .4f));
         currentPage.Stop();
         if(keyGlow != null)
             keyGlow.Stop();
         // Fourth and Fifth have no animation, so the stopped task stays in currentPage.
-        switch(next_) {
+        switch(page) {
             case TutorialPage.First:
                 currentPage = new Task(First());
                 break;
