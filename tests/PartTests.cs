@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Job 15: the parts that other code calls, one short test a part.
+// The parts that other code calls, one short test a part.
 
 public class SpritePartTests
 {

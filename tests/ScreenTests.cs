@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The screens around the match, one test a job, driven as a player would.
+/// The screens around the match, driven as a player would.
 /// </summary>
 public class ScreenTests
 {
