@@ -7,12 +7,12 @@ using UnityEngine;
 public static class Scenes {
 
 	public static void Register() {
-		Engine.RegisterScene("IntroScene", 0, () => { });
-		Engine.RegisterScene("MainMenu", 1, MainMenu);
-		Engine.RegisterScene("CharacterSelectionScreen", 2, CharacterSelection);
-		Engine.RegisterScene("LoadingScene", 3, () => { new GameObject("LoadingScreen").AddComponent<LoadingScreen>(); });
-		Engine.RegisterScene("GameOver", 5, GameOver);
-		Engine.RegisterScene("Tutorial", 6, Tutorial);
+		Engine.RegisterScene("IntroScene", (int)Utility.Level.IntroScene, () => { });
+		Engine.RegisterScene("MainMenu", (int)Utility.Level.MainMenu, MainMenu);
+		Engine.RegisterScene("CharacterSelectionScreen", (int)Utility.Level.CharacterSelectionScreen, CharacterSelection);
+		Engine.RegisterScene("LoadingScene", (int)Utility.Level.LoadingScreen, () => { new GameObject("LoadingScreen").AddComponent<LoadingScreen>(); });
+		Engine.RegisterScene("GameOver", (int)Utility.Level.GameOver, GameOver);
+		Engine.RegisterScene("Tutorial", (int)Utility.Level.Tutorial, Tutorial);
 
 		GameObject audioInstance = Engine.Prefab(() => {
 			GameObject go = new GameObject("AudioInstance");
