@@ -318,11 +318,10 @@ public abstract class MachadobolPlayer : MonoBehaviour
 
     internal virtual void OnGoal(Team t)
     {
-        Vector3 enemyPos = transform.position;
         // After any goal the player is respawned at a random point in its own side's area, keeping
         // its height, and any power-up is ended.
-        enemyPos = (IsEnemy ? FieldAreas.GetRandomPositionOverField("EnemyArea") : FieldAreas.GetRandomPositionOverField("PlayerArea"));
-        transform.position = new Vector3(enemyPos.x, transform.position.y, enemyPos.z);
+        Vector3 spawnPosition = (IsEnemy ? FieldAreas.GetRandomPositionOverField("EnemyArea") : FieldAreas.GetRandomPositionOverField("PlayerArea"));
+        transform.position = new Vector3(spawnPosition.x, transform.position.y, spawnPosition.z);
         if (PowerUp != null){
             PowerUp.ForceStop();
             PowerUp = null;
