@@ -75,7 +75,7 @@ public class TutorialController : MonoBehaviour {
 
 		// The flag stops a new glow coroutine from starting each frame while one is still running.
 		if(vectorPosition == 0 && !activatingGlow) {
-			StartCoroutine(GlowAB());
+			StartCoroutine(GlowAD());
 			activatingGlow = true;
 		}
 		else if(vectorPosition == 1 && !activatingGlow) {
@@ -100,7 +100,7 @@ public class TutorialController : MonoBehaviour {
 	/// Six blinks of 0.4 seconds each, about 2.4 seconds per key, then the runner is flipped to
 	/// face the other way.
 	/// </summary>
-	IEnumerator GlowAB() {
+	IEnumerator GlowAD() {
 		yield return new WaitForSeconds(.5f);
 		animationRun.GetComponent<UISpriteAnimation>().enabled = true;
 		int aux = 0;
