@@ -62,7 +62,7 @@ public class TutorialController : MonoBehaviour {
 		}
 		
 		// Index 4 is the fifth and last page, which swaps next and skip for play.
-		if(vectorPosition == (4)){
+		if(vectorPosition == 4){
 			nextButton.gameObject.SetActive(false);
 			skipButton.gameObject.SetActive(false);
 			playButton.gameObject.SetActive(true);
